@@ -1,0 +1,7 @@
+using SolmeRix;
+
+public class OS_Obstacle : GameObjectItem {
+    public override void fallingLeaves() {
+        
+    }
+}

@@ -1,0 +1,48 @@
+using SolmeRix;
+using UnityEngine;
+
+public class OS_PlatformPool : GameObjectManage<OS_Platform>
+{
+    private static OS_PlatformPool _Manage = null;
+    public static OS_PlatformPool Manage
+    {
+        get
+        {
+            if (_Manage == null) {
+                _Manage = new OS_PlatformPool();
+                _Manage.Init();
+            }
+            return _Manage;
+        }
+    }
+
+    protected override void Init()
+    {
+        initObjectCemetery(1);
+    }
+
+    public override OS_Platform createObject(int typeIndex)
+    {
+        OS_Platform os_V = base.createObject(typeIndex);
+        return os_V;
+    }
+
+    protected override GameObject onNeedLoadNewPrefab(int typeIndex)
+    {
+        string nameTemp = string.Format("Platform_{0:D}", typeIndex);
+        GameObject prefabTemp = ResourcesManage.Manage.loadAsset<GameObject>("Platform/", nameTemp);
+        return prefabTemp;
+    }
+
+    protected override OS_Platform onNeedCreateNewObject(int typeIndex)
+    {
+        GameObject tempObj = getNewObject(typeIndex);
+        OS_Platform os_Corpse = tempObj.AddComponent<OS_Platform>();
+        return os_Corpse;
+    }
+
+    public override void doObjectDie(OS_Platform t)
+    {
+        objectIntoCemetery(t);
+    }
+}

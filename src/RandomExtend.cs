@@ -1,0 +1,7 @@
+/*
+ * Declares a class RandomExtend with no fields or methods.
+ */
+using UnityEngine;
+
+public class RandomExtend {
+}
