@@ -6,7 +6,7 @@ using UnityEngine;
 /// 铁环
 /// </summary>
 [RequireComponent(typeof(Animation))]
-public class OS_Annulus : GameObjectItem {
+public partial class OS_Annulus : GameObjectItem {
     private Animation _anm;
     private Animation anm {
         get {
@@ -57,6 +57,7 @@ public class OS_Annulus : GameObjectItem {
         var localPos = isUp ? 0 : -0.5f;
         circle.gameObject.SetActive(isUp);
         obstacleParent.DOLocalMoveZ(localPos, 2);
+        fadeTheMaterial(isUp);
     }
     public override void fallingLeaves() {
         OS_AnnulusPool.Manage.doObjectDie(this);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SolmeRix;
 using DG.Tweening;
-using NativeConnect;
 
 public class OS_GameManager : SingletonManage<OS_GameManager>
 {

@@ -55,6 +55,14 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
         isGoldNumChange = true;
     }
 
+    private void Update() {
+        goldEffect.updateMove();
+        if (isGoldNumChange) {
+            isGoldNumChange = false;
+            StartCoroutine(doGradient(goldNum - goldStartNum));
+        }
+    }
+
 //---Gold Effect--------------------------------------
     class GoldEffect
     {

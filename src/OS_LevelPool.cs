@@ -38,7 +38,7 @@ public class OS_LevelPool : GameObjectManage<OS_Level>
     {
         GameObject tempObj = getNewObject(typeIndex);
         OS_Level os_Corpse = tempObj.AddComponent<OS_Level>();
-        os_Corpse.levelType = (typeIndex == 8) ? LevelType.Dot : LevelType.Normal;
+        os_Corpse.levelType = (typeIndex == 8) ? LevelType.Boss : LevelType.Common;
         return os_Corpse;
     }
 

@@ -5,6 +5,7 @@
  * SavePlayState writes PlayerPrefs before updating the channels, so they read the new value back.
  */
 using System.Collections.Generic;
+using SolmeRix;
 using UnityEngine;
 
 
