@@ -43,6 +43,8 @@ public class SoundManager : MonoBehaviour {
         bgmAS.loop = true;
         // An instance placed in a scene also becomes Manage through this assignment.
         _manage = this;
+        // The saved on/off state is pushed to both channels at start.
+        BGMPlayState = EffectPlayState = SavePlayState;
     }
 
     void OnDestroy() {
