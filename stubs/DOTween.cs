@@ -11,7 +11,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad }
+    public enum Ease { InQuad, OutQuad }
 
     public abstract class Tween
     {
@@ -48,7 +48,7 @@ namespace DG.Tweening
             }
             elapsed = Math.Min(duration, elapsed + deltaTime);
             float p = duration > 0 ? elapsed / duration : 1;
-            apply(ease == Ease.Linear ? p : ease == Ease.InQuad ? p * p : p * (2 - p));
+            apply(ease == Ease.InQuad ? p * p : p * (2 - p));
             onUpdate?.Invoke();
             complete = elapsed >= duration;
         }

@@ -40,7 +40,7 @@ namespace UnityEngine
         internal static GameObject pointerTarget;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition => pointerTarget != null ? pointerTarget.transform.position : Vector3.zero;
     }
 
     public static class Debug

@@ -244,6 +244,26 @@ public class RuleTests
     }
 
     [Fact]
+    public void RingsRiseWhiteSinkBlackAndRunOrStop()
+    {
+        OS_Annulus ring = OS_AnnulusPool.Manage.createObject(3);
+        ring.reset(2);
+        Material material = ring.transform.Find("Model").GetComponent<MeshRenderer>().material;
+        ring.doUpOrDown(false);
+        Bare.Wait(2.1f);
+        Assert.Equal((false, -0.5f, 0f), (ring.transform.GetChild(0).gameObject.activeSelf, ring.transform.Find("Obstacles").localPosition.z, material.color.r));
+        ring.doUpOrDown(true);
+        ring.setAnmationState(true);
+        Assert.True(ring.GetComponent<Animation>()["2"].enabled);
+        Bare.Wait(2.1f);
+        Assert.Equal((true, 0f, 1f), (ring.transform.GetChild(0).gameObject.activeSelf, ring.transform.Find("Obstacles").localPosition.z, material.color.r));
+        ring.setAnmationState(true);
+        ring.setAnmationState(false);
+        Assert.False(ring.GetComponent<Animation>().isPlaying);
+        ring.fallingLeaves();
+    }
+
+    [Fact]
     public void SkillEnergyGrowsDrainsAndSignalsFullOnce()
     {
         var go = new GameObject("GameSkill");
