@@ -69,13 +69,9 @@ namespace UnityEngine
                         break;
                 }
             }
-            catch (Exception e) when (!(e is FormatException))
+            catch (Exception e)
             {
                 Console.WriteLine("Exception: " + e);
-            }
-            catch (FormatException)
-            {
-                Console.WriteLine($"not a number: {line}");
             }
         }
 
