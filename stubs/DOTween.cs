@@ -97,7 +97,15 @@ namespace DG.Tweening
         {
             foreach (Tween tween in active.ToList().Where(active.Contains))
             {
-                tween.Advance(deltaTime);
+                try
+                {
+                    tween.Advance(deltaTime);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception: " + e);
+                    tween.complete = true;
+                }
                 if (tween.complete) active.Remove(tween);
             }
         }
