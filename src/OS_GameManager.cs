@@ -45,7 +45,8 @@ public class OS_GameManager : SingletonManage<OS_GameManager>
     {
         OS_User.Manage.init(() => {
             uploadPlayerInfo();
-            initGame();
+            if (levelManager == null) initGame();
+            else EventDispatcher.Manage.Dispatch(EventKey.EnteringTheHall);
         });
     }
 

@@ -196,7 +196,7 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
                     else {
                         goldRTm.anchoredPosition = Vector2.MoveTowards(goldRTm.anchoredPosition, targetPos, moveTime * Time.deltaTime);
                     }
-                    if (totalTime < Time.realtimeSinceStartup) {
+                    if (totalTime < Time.realtimeSinceStartup && !goldState.Equals(GoldState.EndMove)) {
                         goldState = GoldState.EndMove;
                     }
                 }
@@ -208,7 +208,7 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
                 goldRTm.anchoredPosition = startPos;
                 targetPos = endPos;
                 distance = Vector2.Distance(startPos, endPos);
-                moveTime = distance * playSpeed;
+                moveTime = distance / playSpeed;
             }
         }
 

@@ -183,7 +183,7 @@ public class OS_Platform : GameObjectItem
         setLevelShadow();
         isRotate = true;
         rotateSpeed = maxRotateSpeed;
-        float targetPosY = basicHp * space;
+        float targetPosY = basicHp * space + initialPosY;
         float duration = 1.8f;
         updataLevelLocalPos(targetPosY, duration);
         anulusDoUpOrDown(true);
@@ -218,7 +218,7 @@ public class OS_Platform : GameObjectItem
             {
                 addValue = -addValue;
             }
-            tsIndex += addValue;
+            tsIndex = Mathf.Clamp(tsIndex + addValue, 0, tmStructAry.Length - 1);
         }
         else
         {

@@ -46,6 +46,8 @@ public class OS_User : SingleClass<OS_User>
 
 	public void init(Action loadDataCallBack)
 	{
+		SingleClass<EventDispatcher>.Manage.RemoveListener(EventKey.UpdateTheLevel, updateLevel);
+		SingleClass<EventDispatcher>.Manage.RemoveListener<int>(EventKey.UpdateMaxScore, updateMaxScore);
 		SingleClass<EventDispatcher>.Manage.AddListener(EventKey.UpdateTheLevel, updateLevel);
 		SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.UpdateMaxScore, updateMaxScore);
 		

@@ -81,6 +81,7 @@ public class OS_WHall : GameWindow {
         } else {
             state.y = 0;
             bgMask.sizeDelta = state;
+            if (tween != null) tween.Kill();
             tween = null;
         }
     }

@@ -79,6 +79,7 @@ public class OS_WRevive : GameWindow {
     /// 跳过点击事件
     /// </summary>
     private void btnCallBack_Skip() {
+        isCountDown = false;
         GA_Ctrl.Fuhuo_ContinueClick();
         AnimationExtend.Manage.reversePlayAnimation(anm, "Revive_A", () => {
             gameObject.SetActive(false);
@@ -104,6 +105,7 @@ public class OS_WRevive : GameWindow {
             Sprite sp = Sprite.Create(videoIMG, new Rect(0, 0, videoIMG.width, videoIMG.height), new Vector2(0.5f, 0.5f));
             videoImage.sprite = sp;
             videoImage.SetNativeSize();
+            www.Dispose();
         } else {
             www.Dispose();
         }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens that change their target over their duration as the
 // stand-in engine's frames pass (each takes its start value when it starts), eases, OnUpdate,
-// ElapsedDirectionalPercentage, DOKill, and sequences that run their parts in order.
+// ElapsedDirectionalPercentage, DOKill, Kill, and sequences that run their parts in order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -167,5 +167,11 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t) => s.Add(t);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.Add(callback);
         public static float ElapsedDirectionalPercentage(this Tween t) => t.duration > 0 ? t.elapsed / t.duration : 1;
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it stands; its callbacks no longer run.</summary>
+        public static void Kill(this Tween t) => DOTween.active.Remove(t);
     }
 }

@@ -34,7 +34,8 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
-        public bool isPlaying => gameObject.activeInHierarchy && states.Values.Any(s => s.enabled);
+        public bool isPlaying => destroyed ? throw new MissingReferenceException("The Animation has been destroyed but you are still trying to access it.")
+            : gameObject.activeInHierarchy && states.Values.Any(s => s.enabled);
 
         public void AddClip(AnimationClip clip, string newName) => states[newName] = new AnimationState { clip = clip };
 

@@ -18,6 +18,12 @@ namespace UnityEngine
 
     public sealed class HideInInspector : Attribute { }
 
+    /// <summary>Thrown when a destroyed object's member is read.</summary>
+    public sealed class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Object
     {
         internal bool destroyed;

@@ -120,6 +120,8 @@ public class JobTests
         Assert.Equal(2, g.Count("Banner ad:OnDie"));
         Assert.Equal(1, g.Count("Reward video ad:OnRevive"));
         Assert.Equal("OS_WSettlement(Clone)", g.Look(3, "windows"));
+        Game late = new Game("User_Level#3").Run(Enter + "press;wait 0.5;release;wait 5.1;click SkipBtn;wait 2.5");
+        Assert.Equal((1, 1), (late.Count("Fuhuo Click:Continue"), late.Count("Level Fail:3")));
     }
 
     [Fact]
@@ -147,10 +149,11 @@ public class JobTests
     [Fact]
     public void Job13_NativeMessagesLogInAgainAndExit()
     {
-        Game g = new Game().Run("wait 1;send NativeConnect InvokeEvent ChangeAccount;send NativeConnect InvokeEvent Exit;look");
+        Game g = new Game().Run("wait 1;send NativeConnect InvokeEvent ChangeAccount;wait 1;look;send NativeConnect InvokeEvent Exit;look");
         Assert.Equal(2, g.Count("Banner ad:OnHall"));
+        Assert.Equal((1, 1, 2), (g.Count("GameBattle(Clone)/Level"), g.Count("GoldManager(Clone)/Gold"), g.Count("Orientation/Life")));
         Assert.Contains("游戏强制退出", g.Output);
-        Assert.DoesNotContain("look at", g.Output);
+        Assert.Equal(1, g.Count("look at"));
         Assert.Contains("User_Level#1", g.Saved);
     }
 

@@ -208,6 +208,7 @@ public class RuleTests
         PlayerPrefsExtend.Manage.Save(new Dictionary<string, string> { ["User_Gold"] = "5", ["User_Skins"] = "1:3:5" });
         var user = new OS_User();
         bool loaded = false;
+        user.init(null);
         user.init(() => loaded = true);
         Assert.True(loaded);
         Assert.Equal(new List<int> { 1, 3, 5 }, user.skins);
@@ -221,8 +222,11 @@ public class RuleTests
     [Fact]
     public void PlatformStacksPiecesForwardOrBackAndForthAndChecksDamage()
     {
-        foreach (var (levelId, xs) in new[] { (1, new[] { 0, 0.1f, -0.1f, 0, 0, 0.1f }), (2, new[] { 0, 0.1f, 0.2f, 0.1f, 0, 0.1f }) })
+        Dictionary<int, CycleData> cycles = DataManage.Manage.getTable<CycleData>().table;
+        CycleData bouncing = cycles[2], single = new CycleData { id = 2, property = "10,100:100", reverse = 1 };
+        foreach (var (levelId, cycle, xs) in new[] { (1, bouncing, new[] { 0, 0.1f, -0.1f, 0, 0, 0.1f }), (2, bouncing, new[] { 0, 0.1f, 0.2f, 0.1f, 0, 0.1f }), (2, single, new[] { 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f }) })
         {
+            cycles[2] = cycle;
             OS_Platform platform = OS_PlatformPool.Manage.createObject(0);
             platform.setBridgeAngleAndLength(Vector3.back, 10);
             platform.reset(DataManage.Manage.getTable<LevelData>().getData(levelId));
@@ -241,6 +245,26 @@ public class RuleTests
             platform.clearTheNodeList();
             platform.fallingLeaves();
         }
+        cycles[2] = bouncing;
+    }
+
+    [Fact]
+    public void AnimationWaitsGoOnAfterAnAnimatedObjectIsDestroyed()
+    {
+        Animation Clip()
+        {
+            var anm = new GameObject("Anm").AddComponent<Animation>();
+            anm.AddClip(new AnimationClip(), "A");
+            return anm;
+        }
+        Animation gone = Clip();
+        AnimationExtend.Manage.playAnimation(gone, "A");
+        Object.Destroy(gone.gameObject);
+        Bare.Wait(0.1f);
+        int calls = 0;
+        AnimationExtend.Manage.playAnimation(Clip(), "A", () => calls++);
+        Bare.Wait(1.2f);
+        Assert.Equal(1, calls);
     }
 
     [Fact]

@@ -86,12 +86,12 @@ namespace SolmeRix
 			//正在播放动画
 			isPlayIng = true;
 			// This polls every frame until no clip on the component is playing, not only the one
-			// started here.
-			while (anm.isPlaying) {
+			// started here, or until the component is destroyed, which drops the callback.
+			while (anm != null && anm.isPlaying) {
 				yield return null;
 			}
 
-			if (callBack != null)
+			if (callBack != null && anm != null)
 			{
 				callBack();
 			}
