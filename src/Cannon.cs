@@ -55,10 +55,10 @@ public class Cannon : MonoBehaviour
     {
         get
         {
-            Vector3 guess = launchPoint;
-            guess.y = transform.position.y;
-            guess = (guess - transform.position).normalized;
-            return guess;
+            Vector3 towards = launchPoint;
+            towards.y = transform.position.y;
+            towards = (towards - transform.position).normalized;
+            return towards;
         }
     }
 

@@ -185,9 +185,9 @@ public class OS_GameManager : SingletonManage<OS_GameManager>
         OS_User.Manage.SaveGameConfig();
     }
 
-    void OnApplicationPause(bool focus)
+    void OnApplicationPause(bool pause)
     {
-        if (focus) {
+        if (pause) {
             OS_User.Manage.SaveGameConfig();
         }
     }

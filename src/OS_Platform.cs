@@ -213,8 +213,8 @@ public class OS_Platform : GameObjectItem
         TMStruct ts = tmStructAry[tsIndex];
         if (isReverse)
         {
-            int guess = tsIndex + addValue;
-            if (guess < 0 || guess >= tmStructAry.Length)
+            int nextIndex = tsIndex + addValue;
+            if (nextIndex < 0 || nextIndex >= tmStructAry.Length)
             {
                 addValue = -addValue;
             }
@@ -302,14 +302,14 @@ public class OS_Platform : GameObjectItem
     {
         if (currentHp > 0)
         {
-            bool tag = false;
+            bool isLevelRemoved = false;
             for (int i = 0; i < damage; i++)
             {
                 OS_Level level = levelList[levelList.Count - 1];
                 bool terminated = level.doBurningTheLife(1);
                 if (terminated)
                 {
-                    tag = true;
+                    isLevelRemoved = true;
                     removeLevelFormTheList(level);
                     setLevelShadow();
                     if (levelList.Count == 1)
@@ -327,7 +327,7 @@ public class OS_Platform : GameObjectItem
                     break;
                 }
             }
-            if (tag && levelList.Count > 0)
+            if (isLevelRemoved && levelList.Count > 0)
             {
                 float endPosY = (levelList.Count - 1) * space + initialPosY;
                 updataLevelLocalPos(endPosY, 0.1f);
@@ -355,7 +355,7 @@ public class OS_Platform : GameObjectItem
             Vector3 pos = transform.position;
             pos.y += 0.2f;
             Vector3 eulerAngles = orientationTm.localEulerAngles;
-            SoundManager.Manage.playEffectById(3001);
+            SoundManager.Manage.playEffectById((int)SoundClip.PassLevel);
             SingleClass<OS_EffectsManager>.Manage.playPassLevel(pos, eulerAngles, () =>
             {
                 EventDispatcher.Manage.Dispatch(EventKey.PassAPlatform);

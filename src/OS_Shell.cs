@@ -40,10 +40,10 @@ public class OS_Shell : GameObjectItem
     {
     }
 
-    public void doMovement(Vector3 dic)
+    public void doMovement(Vector3 direction)
     {
         rb.Sleep();
-        rb.AddForce(dic * 15f, ForceMode.VelocityChange);
+        rb.AddForce(direction * 15f, ForceMode.VelocityChange);
         StopCoroutine("autoDestruct");
         StartCoroutine("autoDestruct");
     }

@@ -22,10 +22,10 @@ public class OS_WHall : GameWindow {
     public override void init() {
         anm = GetComponent<Animation>();
         bgMask = transform.Find("Setting/Mask").GetComponent<RectTransform>();
-        var state = bgMask.sizeDelta;
-        maxHeight = state.y;
-        state.y = 0;
-        bgMask.sizeDelta = state;
+        var size = bgMask.sizeDelta;
+        maxHeight = size.y;
+        size.y = 0;
+        bgMask.sizeDelta = size;
         gridParent = transform.Find("Setting/Mask/Items");
         vibratorOn = transform.Find("Setting/Mask/Items/0/On").gameObject;
         vibratorOff = transform.Find("Setting/Mask/Items/0/Off").gameObject;
@@ -73,14 +73,14 @@ public class OS_WHall : GameWindow {
     private void btnCallBack_Setting() {
         GA_Ctrl.click_Set();
         showState = !showState;
-        var state = bgMask.sizeDelta;
+        var size = bgMask.sizeDelta;
         if (showState) {
-            state.y = maxHeight;
+            size.y = maxHeight;
             nextShow = 0;
-            tween = bgMask.DOSizeDelta(state, 0.3f).OnUpdate(delayedShowGrid);
+            tween = bgMask.DOSizeDelta(size, 0.3f).OnUpdate(delayedShowGrid);
         } else {
-            state.y = 0;
-            bgMask.sizeDelta = state;
+            size.y = 0;
+            bgMask.sizeDelta = size;
             if (tween != null) tween.Kill();
             tween = null;
         }

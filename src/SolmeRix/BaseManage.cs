@@ -20,14 +20,14 @@ namespace SolmeRix
 		public static T Manage {
 			get {
 				if (_manage == null) {
-					GameObject re = GameObject.Find ("AllManage");
-					if (re == null) {
-						re = new GameObject ("AllManage");
+					GameObject allManage = GameObject.Find ("AllManage");
+					if (allManage == null) {
+						allManage = new GameObject ("AllManage");
 						//防止打开场景销毁
-						DontDestroyOnLoad (re);
+						DontDestroyOnLoad (allManage);
 					}
 
-					_manage = re.AddComponent<T>();
+					_manage = allManage.AddComponent<T>();
 				}
 				return _manage;
 			}
