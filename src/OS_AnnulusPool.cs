@@ -33,8 +33,7 @@ public class OS_AnnulusPool : GameObjectManage<OS_Annulus>
     /// </summary>
     public override OS_Annulus createObject(int typeIndex)
     {
-        OS_Annulus annulus = base.createObject(typeIndex);
-        return annulus;
+        return base.createObject(typeIndex);
     }
 
     protected override GameObject onNeedLoadNewPrefab(int typeIndex)

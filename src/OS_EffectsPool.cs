@@ -39,8 +39,7 @@ public class OS_EffectsPool : GameObjectManage<OS_Effects>
 
     public override OS_Effects createObject(int typeIndex)
     {
-        OS_Effects os_e = base.createObject(typeIndex);
-        return os_e;
+        return base.createObject(typeIndex);
     }
 
     protected override GameObject onNeedLoadNewPrefab(int typeIndex)
@@ -54,8 +53,7 @@ public class OS_EffectsPool : GameObjectManage<OS_Effects>
     {
         GameObject tempObj = getNewObject(typeIndex);
         tempObj.transform.SetParent(effectParent);
-        OS_Effects os_E = tempObj.AddComponent<OS_Effects>();
-        return os_E;
+        return tempObj.AddComponent<OS_Effects>();
     }
 
     public override void doObjectDie(OS_Effects t)

@@ -19,9 +19,7 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
         goldText = transform.Find("Gold/Text").GetComponent<Text>();
         goldText.text = goldNum.ToString();
         Transform effectTm = transform.Find("Effect");
-        RectTransform tempRT = transform.Find("Gold/Text") as RectTransform;
-        Vector3 targetPos = (Vector3)tempRT.anchoredPosition;
-        targetPos = transform.Find("Gold").localPosition + transform.Find("Gold/Text").localPosition;
+        Vector3 targetPos = transform.Find("Gold").localPosition + transform.Find("Gold/Text").localPosition;
         goldEffect = new GoldEffect(effectTm, targetPos, onEffectEnd);
     }
 
@@ -131,7 +129,7 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
             private Vector2 firstEndPos;
             private Vector2 secondEndPoint;
             private float secondMoveTime;
-            private float moveTime;
+            private float moveSpeed;
             private System.Action onMoveEndCallBack;
 
             private float totalTime;
@@ -194,7 +192,7 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
 
                     }
                     else {
-                        goldRTm.anchoredPosition = Vector2.MoveTowards(goldRTm.anchoredPosition, targetPos, moveTime * Time.deltaTime);
+                        goldRTm.anchoredPosition = Vector2.MoveTowards(goldRTm.anchoredPosition, targetPos, moveSpeed * Time.deltaTime);
                     }
                     if (totalTime < Time.realtimeSinceStartup && !goldState.Equals(GoldState.EndMove)) {
                         goldState = GoldState.EndMove;
@@ -203,12 +201,12 @@ public class OS_GoldManager : SingletonManage<OS_GoldManager>
 
             }
 
-            private void setMoveData(Vector2 startPos, Vector2 endPos, float playSpeed)
+            private void setMoveData(Vector2 startPos, Vector2 endPos, float moveTime)
             {
                 goldRTm.anchoredPosition = startPos;
                 targetPos = endPos;
                 distance = Vector2.Distance(startPos, endPos);
-                moveTime = distance / playSpeed;
+                moveSpeed = distance / moveTime;
             }
         }
 

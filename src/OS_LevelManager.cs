@@ -141,8 +141,7 @@ public class OS_LevelManager : MonoBehaviour
 
     //请求攻击，返回攻击是否启动
     private void onRequestLaunch(int damage) {
-        bool temp = platformList[0].checkTheDamage(damage);
-        if (temp) {
+        if (platformList[0].checkTheDamage(damage)) {
             EventDispatcher.Manage.Dispatch(EventKey.RequestLaunchCallBack);
         }
     }

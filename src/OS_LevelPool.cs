@@ -23,8 +23,7 @@ public class OS_LevelPool : GameObjectManage<OS_Level>
 
     public override OS_Level createObject(int typeIndex)
     {
-        OS_Level os_V = base.createObject(typeIndex);
-        return os_V;
+        return base.createObject(typeIndex);
     }
 
     protected override GameObject onNeedLoadNewPrefab(int typeIndex)
@@ -37,9 +36,9 @@ public class OS_LevelPool : GameObjectManage<OS_Level>
     protected override OS_Level onNeedCreateNewObject(int typeIndex)
     {
         GameObject tempObj = getNewObject(typeIndex);
-        OS_Level os_Corpse = tempObj.AddComponent<OS_Level>();
-        os_Corpse.levelType = (typeIndex == 8) ? LevelType.Boss : LevelType.Common;
-        return os_Corpse;
+        OS_Level level = tempObj.AddComponent<OS_Level>();
+        level.levelType = (typeIndex == 8) ? LevelType.Boss : LevelType.Common;
+        return level;
     }
 
     public override void doObjectDie(OS_Level t)

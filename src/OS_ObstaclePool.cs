@@ -23,8 +23,7 @@ public class OS_ObstaclePool : GameObjectManage<OS_Obstacle>
 
     public override OS_Obstacle createObject(int typeIndex)
     {
-        OS_Obstacle os_V = base.createObject(typeIndex);
-        return os_V;
+        return base.createObject(typeIndex);
     }
 
     protected override GameObject onNeedLoadNewPrefab(int typeIndex)
@@ -37,8 +36,7 @@ public class OS_ObstaclePool : GameObjectManage<OS_Obstacle>
     protected override OS_Obstacle onNeedCreateNewObject(int typeIndex)
     {
         GameObject tempObj = getNewObject(typeIndex);
-        OS_Obstacle os_Corpse = tempObj.AddComponent<OS_Obstacle>();
-        return os_Corpse;
+        return tempObj.AddComponent<OS_Obstacle>();
     }
 
     public override void doObjectDie(OS_Obstacle t)

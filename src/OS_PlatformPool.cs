@@ -23,8 +23,7 @@ public class OS_PlatformPool : GameObjectManage<OS_Platform>
 
     public override OS_Platform createObject(int typeIndex)
     {
-        OS_Platform os_V = base.createObject(typeIndex);
-        return os_V;
+        return base.createObject(typeIndex);
     }
 
     protected override GameObject onNeedLoadNewPrefab(int typeIndex)
@@ -37,8 +36,7 @@ public class OS_PlatformPool : GameObjectManage<OS_Platform>
     protected override OS_Platform onNeedCreateNewObject(int typeIndex)
     {
         GameObject tempObj = getNewObject(typeIndex);
-        OS_Platform os_Corpse = tempObj.AddComponent<OS_Platform>();
-        return os_Corpse;
+        return tempObj.AddComponent<OS_Platform>();
     }
 
     public override void doObjectDie(OS_Platform t)

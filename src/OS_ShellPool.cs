@@ -51,9 +51,7 @@ public class OS_ShellPool : GameObjectManage<OS_Shell>{
 
 	public override OS_Shell createObject(int typeIndex)
 	{
-		OS_Shell p = base.createObject(typeIndex);
-
-		return p;
+		return base.createObject(typeIndex);
 	}
 
 	protected override GameObject onNeedLoadNewPrefab(int typeIndex)

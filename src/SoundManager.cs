@@ -66,8 +66,7 @@ public class SoundManager : MonoBehaviour {
     public int SavePlayState {
         get {
             // Defaults to 1, meaning on, when nothing has been saved.
-            int result = PlayerPrefs.GetInt(PP_SOUND_PLAY_STATE, 1);
-            return result;
+            return PlayerPrefs.GetInt(PP_SOUND_PLAY_STATE, 1);
         }
         set {
             PlayerPrefs.SetInt(PP_SOUND_PLAY_STATE, value);
@@ -157,13 +156,11 @@ public class SoundManager : MonoBehaviour {
         if (EffectPlayState <= 0) {
             return;
         }
-        var temp = default(AudioSource);
-        if (temp == null) {
-            for (int i = 0; i < effectASList.Count; i++) {
-                if (!effectASList[i].isPlaying) {
-                    temp = effectASList[i];
-                    break;
-                }
+        AudioSource temp = null;
+        for (int i = 0; i < effectASList.Count; i++) {
+            if (!effectASList[i].isPlaying) {
+                temp = effectASList[i];
+                break;
             }
         }
 
@@ -184,14 +181,12 @@ public class SoundManager : MonoBehaviour {
         if (EffectPlayState <= 0) {
             return;
         }
-        var audioClip = getAudioClipById(clipId);
-        playEffectByAudioClip(audioClip);
+        playEffectByAudioClip(getAudioClipById(clipId));
     }
 
 
     private AudioSource createAudioSource() {
-        var result = gameObject.AddComponent<AudioSource>();
-        return result;
+        return gameObject.AddComponent<AudioSource>();
     }
 
     private AudioClip getAudioClipById(int id) {

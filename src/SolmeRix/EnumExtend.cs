@@ -23,14 +23,12 @@ namespace SolmeRix
 		{
 			// GetValues returns an array of the enum's own type, so the cast succeeds; a non-enum
 			// T makes GetValues throw.
-			T[] ary = Enum.GetValues(typeof(T)) as T[];
-			return ary;
+			return Enum.GetValues(typeof(T)) as T[];
 		}
 
 		public List<T> EnumToList<T>()
 		{
-			List<T> ary = new List<T>(EnumToAry<T>());
-			return ary;
+			return new List<T>(EnumToAry<T>());
 		}
 
         public T GetRandomEnumMember<T>()
@@ -38,8 +36,7 @@ namespace SolmeRix
             T[] ary = EnumToAry<T>();
             // The integer Range excludes its upper bound, so every index from 0 to Length-1 is
             // equally likely.
-            T t = ary[UnityEngine.Random.Range(0, ary.Length)];
-            return t;
+            return ary[UnityEngine.Random.Range(0, ary.Length)];
         }
 
         /// <summary>
@@ -68,9 +65,7 @@ namespace SolmeRix
         /// <param name="memberName">枚举名字</param>
         public T GetEnumMember<T>(string memberName)
         {
-            T Result = default(T);
-            Result = (T)Enum.Parse(typeof(T), memberName);
-            return Result;
+            return (T)Enum.Parse(typeof(T), memberName);
         }
 	}
 }

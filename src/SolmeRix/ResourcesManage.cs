@@ -9,8 +9,7 @@ namespace SolmeRix
     {
         public T loadAsset<T>(string path, string assetName) where T : UnityEngine.Object{
             string assetPath = string.Format("{0:s}{1:s}", path, assetName);
-            T t = Resources.Load<T>(assetPath);
-            return t;
+            return Resources.Load<T>(assetPath);
         }
     }
 }
