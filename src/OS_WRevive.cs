@@ -105,9 +105,7 @@ public class OS_WRevive : GameWindow {
             Sprite sp = Sprite.Create(videoIMG, new Rect(0, 0, videoIMG.width, videoIMG.height), new Vector2(0.5f, 0.5f));
             videoImage.sprite = sp;
             videoImage.SetNativeSize();
-            www.Dispose();
-        } else {
-            www.Dispose();
         }
+        www.Dispose();
     }
 }
